@@ -43,7 +43,7 @@ public class Control_Input : MonoBehaviour {
 	public Each_BGCell _curScrBG_Cell;
 
 	// SelectItem UI
-	public GameObject[] _goSelectItemUI = new GameObject[5];
+	public GameObject[] _goSelectItemUI = new GameObject[8];
 	public UILabel _lblCubeHight;
 	public UILabel _lblCylinderHight;
 	public UILabel _lblCubeSlashHight;

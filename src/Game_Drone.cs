@@ -706,12 +706,13 @@ public class Game_Drone : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Normal mode always returns to control style 3. The mode label is not updated here.
+	/// Normal mode always returns to control style 3, and the mode label shows it.
 	/// </summary>
 	public void Mode_Normal()
 	{
 		_bKeyboardMode = false;
 		_bIsControlType1 = false;
+		_lblControlMode.text = "3";
 		ResetDron();
 	}
 

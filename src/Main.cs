@@ -772,7 +772,10 @@ public class Main : MonoBehaviour
 		}
 		
 		else if (_RobotConnector.portNames.Count == 0)
+		{
 			_UIPortList.items.Add(string.Empty);
+			_UIPortList.value = _UIPortList.items[0];
+		}
 
 		// The connect lock is lifted only after the list is refilled, so a click cannot pick up a
 		// stale or empty value.

@@ -37,7 +37,7 @@ public class Simulation_Cliff : MonoBehaviour {
 	public UISprite _UICliffSpr7;
 
 	//UI 상태 설정
-	private bool _bIsStart; //명령어를 시작하는지, 멈추는지 체크하는 변수
+	public bool _bIsStart; //명령어를 시작하는지, 멈추는지 체크하는 변수
 	public UISprite _UISprStartIcon; //명령어 시작 혹은 멈춤 아이콘
 	/// <summary>
 	/// One move per sensor pattern; index is the pattern number minus one. Entries start as the
@@ -54,7 +54,7 @@ public class Simulation_Cliff : MonoBehaviour {
 	/// Starts equal to _nState so nothing is drawn before start; Start_Stop sets it to 0 to force
 	/// the first redraw.
 	/// </summary>
-	private int _nStateOld = 1; //직전 센서 감지 상태값
+	public int _nStateOld = 1; //직전 센서 감지 상태값
 
 	private bool _bIsCellPlay; //현재 타일이 동작중인지 아닌지 체크하는 변수
 	private float _fCurCellTime; //현재 동작중인 타일의 시간 변수
@@ -428,7 +428,7 @@ public class Simulation_Cliff : MonoBehaviour {
 		}
 	}
 
-	public void GameReset() {
+	public virtual void GameReset() {
 		_trCube.localPosition = new Vector3 (0, -996.162f, 100);
 		_trCube.localEulerAngles = Vector3.zero;
 		_trCamera.localPosition = new Vector3 (0, -1000, 100);
