@@ -27,11 +27,8 @@ public class JobTests
 		using (BoardStandIn board = new BoardStandIn())
 		{
 			Scene scene = Play.Boot();
-			Main main = scene.Get<Main>();
+			Main main = board.Connect(scene);
 			RobotConnector robot = scene.Get<RobotConnector>();
-			Play.Frames(12);
-			main._UIPortList.value = board.link;
-			main.Connect_Port();
 			Assert.True(main._BtnDisconnect.activeSelf);
 
 			board.Type("A2 300");
@@ -134,11 +131,8 @@ public class JobTests
 		using (BoardStandIn board = new BoardStandIn())
 		{
 			Scene scene = Play.Boot();
-			Main main = scene.Get<Main>();
+			Main main = board.Connect(scene);
 			UIBoard ui = scene.Get<UIBoard>();
-			Play.Frames(12);
-			main._UIPortList.value = board.link;
-			main.Connect_Port();
 			board.Drain();
 
 			ui.LED0_Out();

@@ -80,6 +80,16 @@ sealed class BoardStandIn : IDisposable
 		Assert.Equal("board on " + link, Next());
 	}
 
+	/// <summary>Picks the board in the port list and clicks Connect, once the search lock is over.</summary>
+	public Main Connect(Scene scene)
+	{
+		Main main = scene.Get<Main>();
+		Play.Frames(12);
+		main._UIPortList.value = link;
+		main.Connect_Port();
+		return main;
+	}
+
 	public void Type(string line) { m_process.StandardInput.WriteLine(line); }
 
 	public string Next()

@@ -31,10 +31,7 @@ public class RuleTests
 		using (BoardStandIn board = new BoardStandIn())
 		{
 			Scene scene = Play.Boot();
-			Main main = scene.Get<Main>();
-			Play.Frames(12);
-			main._UIPortList.value = board.link;
-			main.Connect_Port();
+			Main main = board.Connect(scene);
 			Assert.False(main._BtnConnect.activeSelf);
 
 			board.Quit();
