@@ -18,7 +18,7 @@ namespace UnityEngine
 		internal static void Reset() { deltaTime = 1f / 60f; time = frameTime = fixedTime = 0; }
 	}
 
-	public enum KeyCode { None, Space, W, A, S, D, UpArrow, DownArrow, LeftArrow, RightArrow, F1, F12 }
+	public enum KeyCode { Space, W, A, S, D, UpArrow, DownArrow, LeftArrow, RightArrow, F1, F12 }
 
 	/// <summary>Input state that the host sets between frames; the down and up edges last one frame.</summary>
 	public static class Input
@@ -84,7 +84,7 @@ namespace UnityEngine
 		internal static void Reset() { SetResolution(1024, 600, false); }
 	}
 
-	public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, OSXDashboardPlayer, LinuxPlayer }
+	public enum RuntimePlatform { OSXEditor, OSXPlayer, OSXDashboardPlayer, LinuxPlayer }
 
 	/// <summary>OpenURL and Quit leave a trace that the host reads back.</summary>
 	public static class Application

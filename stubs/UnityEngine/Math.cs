@@ -215,7 +215,6 @@ namespace UnityEngine
 
 	public struct Color32
 	{
-		public byte r, g, b, a;
 	}
 
 	public static class Mathf
