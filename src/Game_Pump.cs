@@ -95,7 +95,10 @@ public class Game_Pump : MonoBehaviour {
 
 	//RESET！！アップデート
 	public void GameReset(){
-
+		_nLastPosition = 2;
+		_fBalloonScale = 1f;
+		_goHandle.transform.localPosition=new Vector3(_goHandle.transform.localPosition.x,-393,_goHandle.transform.localPosition.z);
+		_goBalloon.transform.localScale=Vector3.one*_fBalloonScale;
 	}
 
 }

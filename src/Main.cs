@@ -743,6 +743,8 @@ public class Main : MonoBehaviour
 
 	private void OnConnectionFailed(object sender, System.EventArgs e)
 	{
+		ToggleConnectingUI(true);
+		Invoke("Search_Ports", 0.2f);
 	}
 
 	/// <summary>

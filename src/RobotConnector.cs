@@ -15,7 +15,8 @@ using System.Threading;
 /// Program to board: each SerialWrite sends its three bytes (hw, mode, value) as they are.
 ///
 /// Lines are read on a background thread and applied in Update, so _nADC, _strPortC and
-/// _strPortD change on the main thread only, and every event is raised there too.
+/// _strPortD change on the main thread only, and every event is raised there too; a port that
+/// can't be opened raises OnConnectionFailed from the next Update.
 /// </summary>
 public class RobotConnector : MonoBehaviour
 {
@@ -36,6 +37,7 @@ public class RobotConnector : MonoBehaviour
 	Thread _thread;
 	readonly Queue<string> _queLine = new Queue<string>();
 	bool _bIsLost;
+	bool _bIsFailed;
 
 	public void PortSearch()
 	{
@@ -58,7 +60,8 @@ public class RobotConnector : MonoBehaviour
 		}
 		catch (Exception)
 		{
-			Raise(OnConnectionFailed);
+			// Raised from the next Update, after Connect's caller has shown the connected state.
+			_bIsFailed = true;
 			return;
 		}
 
@@ -129,6 +132,12 @@ public class RobotConnector : MonoBehaviour
 		{
 			Disconnect();
 			Raise(OnDisconnected);
+		}
+
+		if (_bIsFailed)
+		{
+			_bIsFailed = false;
+			Raise(OnConnectionFailed);
 		}
 	}
 

@@ -41,6 +41,12 @@ public class JobTests
 			board.Type("A2 100");
 			Play.Frames(30);
 			Assert.Equal(300, robot._nADC[2]);
+
+			board.Quit();
+			board.Connect(scene);
+			Assert.True(Play.Until(() => main._BtnConnect.activeSelf));
+			Play.Frames(15);
+			Assert.DoesNotContain(board.link, main._UIPortList.items);
 		}
 	}
 
@@ -256,6 +262,13 @@ public class JobTests
 			Play.Frames(1);
 		}
 		Assert.Equal(1, pump._snd_Pop.playCount);
+
+		scene.Get<Main>().Mode_Monitor();
+		scene.Get<Main>().Mode_Game_Pump();
+		Assert.Equal(-393f, pump._goHandle.transform.localPosition.y);
+		Assert.Equal(1f, pump._goBalloon.transform.localScale.x);
+		Play.Frames(1);
+		Assert.Equal(-413f, pump._goHandle.transform.localPosition.y);
 	}
 
 	[Fact]
