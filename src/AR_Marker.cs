@@ -79,6 +79,7 @@ public class AR_Marker : MonoBehaviour {
 		
 		Mat webCamTextureMat = webCamTextureToMatHelper.GetMat ();
 
+		Destroy (texture);
 		texture = new Texture2D (webCamTextureMat.cols (), webCamTextureMat.rows (), TextureFormat.RGBA32, false);
 		_matCamScreen.mainTexture = texture;
 
@@ -166,7 +167,9 @@ public class AR_Marker : MonoBehaviour {
 
 		if (webCamTextureToMatHelper.GetWebCamDevice ().isFrontFacing) {
 			webCamTextureToMatHelper.flipHorizontal = true;
-		}		
+		} else {
+			webCamTextureToMatHelper.flipHorizontal = false;
+		}
 	}
 	
 	public void OnWebCamTextureToMatHelperDisposed ()

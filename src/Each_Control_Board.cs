@@ -347,8 +347,8 @@ public class Each_Control_Board : MonoBehaviour {
 		fPreCal -= _UISlUp.value;
 		
 		// Maps the input from the Up..Down slider range onto 0..20*power; input 1023 with Up 0,
-		// Down 1 and power 2 gives 40. Out-of-range results are clamped below.
-		_nFinalOutValue = (int)Mathf.Round((fPreCal / (_UISlDown.value - _UISlUp.value)) * 20.0f * _nPower);
+		// Down 1 and power 2 gives 40. The ratio is kept in 0..1, so equal sliders give a step.
+		_nFinalOutValue = (int)Mathf.Round(Mathf.Clamp01(fPreCal / (_UISlDown.value - _UISlUp.value)) * 20.0f * _nPower);
 		
 		if(_nFinalOutValue < 0)
 			_nFinalOutValue = 0;

@@ -355,9 +355,9 @@ public class Each_Control_Drone : MonoBehaviour {
 		fPreCal -= _UISlUp.value;
 		
 		// Linear map of the 0..1023 input between the two sliders onto 0..20*power; with Up 0.2,
-		// Down 0.8, input 512 and power 3 this is about (0.5-0.2)/0.6*60 = 30. If both sliders are
-		// equal the divisor is zero and the clamp below decides.
-		_nFinalOutValue = (int)Mathf.Round((fPreCal / (_UISlDown.value - _UISlUp.value)) * 20.0f * _nPower);
+		// Down 0.8, input 512 and power 3 this is about (0.5-0.2)/0.6*60 = 30. The ratio is kept in
+		// 0..1, so with both sliders equal the output steps from 0 to full at that point.
+		_nFinalOutValue = (int)Mathf.Round(Mathf.Clamp01(fPreCal / (_UISlDown.value - _UISlUp.value)) * 20.0f * _nPower);
 		
 		if(_nFinalOutValue < 0)
 			_nFinalOutValue = 0;

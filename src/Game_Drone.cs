@@ -694,7 +694,7 @@ public class Game_Drone : MonoBehaviour {
 		
 		_trDirectionUI.LookAt(_trDirectionTarget);
 		
-		_trDirectionUIOffset.localEulerAngles = new Vector3(0, _trDrone.localEulerAngles.y, 0);
+		_trDirectionUIOffset.localEulerAngles = new Vector3(0, (_bIsControlType1 ? _trDrone : _trInnerDrone).localEulerAngles.y, 0);
 	}
 
 

@@ -45,8 +45,9 @@ public class LineTracer : MonoBehaviour
 
     void OnTriggerEnter(Collider other)
     {
-        // Any trigger replaces the stored point, becoming null when the collider has no
-        // EachLinePoint.
-        _ePointScr = other.gameObject.GetComponent<EachLinePoint>();
+        // Only a trigger with an EachLinePoint replaces the stored point; any other keeps it.
+        EachLinePoint ePoint = other.gameObject.GetComponent<EachLinePoint>();
+        if (ePoint != null)
+            _ePointScr = ePoint;
     }
 }

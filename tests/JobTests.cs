@@ -297,6 +297,14 @@ public class JobTests
 		Assert.False(drone._bKeyboardMode);
 		Assert.False(drone._bIsControlType1);
 		Assert.Equal("3", drone._lblControlMode.text);
+
+		foreach (KeyCode key in new[] { KeyCode.F12, KeyCode.UpArrow, KeyCode.DownArrow, KeyCode.LeftArrow, KeyCode.RightArrow, KeyCode.UpArrow })
+			Play.Key(key);
+		Input.SetKey(KeyCode.D, true);
+		Play.Frames(20);
+		Input.SetKey(KeyCode.D, false);
+		Assert.InRange(drone._trDirectionUIOffset.localEulerAngles.y, drone._trInnerDrone.localEulerAngles.y - 0.1f, drone._trInnerDrone.localEulerAngles.y + 0.1f);
+		Assert.True(drone._trInnerDrone.localEulerAngles.y > 50);
 	}
 
 	[Fact]
@@ -338,6 +346,7 @@ public class JobTests
 		Assert.Equal(ECellState.WORKING, line.scrCell[0]._eCellState);
 		Play.Frames(40);
 		line._scrLineTracer.SendMessage("OnTriggerEnter", Point("Point0,1"));
+		line._scrLineTracer.SendMessage("OnTriggerEnter", new GameObject("Floor").AddComponent<BoxCollider>());
 		Play.Frames(21);
 		Assert.Equal(20f, line._goLineTracer.transform.localPosition.z, 1);
 		Play.Frames(62);
@@ -439,6 +448,11 @@ public class JobTests
 		Assert.Equal(100, board._scrEachControl_XM._nFinalOutValue);
 		Assert.Equal(50, board._scrEachControl_XP._nFinalOutValue);
 		Assert.Equal(22.5f, input._trBaseBoard.localEulerAngles.z, 1);
+
+		board._scrEachControl_XM._UISlUp.value = 0.5f;
+		board._scrEachControl_XM._UISlDown.value = 0.5f;
+		Play.Frames(1);
+		Assert.Equal(100, board._scrEachControl_XM._nFinalOutValue);
 	}
 
 	/// <summary>Control mode in edit, one object put on a cell.</summary>
@@ -469,6 +483,11 @@ public class JobTests
 		Assert.Equal(30, drone._scrEachControl_F._nFinalOutValue);
 		Assert.True(input._goDrone.transform.position.y > start.y + 10);
 		Assert.True(input._goDrone.transform.position.z > start.z + 1);
+
+		drone._scrEachControl_F._UISlUp.value = 0.3f;
+		drone._scrEachControl_F._UISlDown.value = 0.3f;
+		Play.Frames(1);
+		Assert.Equal(60, drone._scrEachControl_F._nFinalOutValue);
 	}
 
 	[Fact]
@@ -487,6 +506,11 @@ public class JobTests
 		Vector3 moved = input._goBall.transform.position - start;
 		Assert.True(moved.z > 1);
 		Assert.Equal(0f, moved.x, 3);
+
+		ball._scrEachControl_F._UISlUp.value = 0.3f;
+		ball._scrEachControl_F._UISlDown.value = 0.3f;
+		Play.Frames(1);
+		Assert.Equal(60, ball._scrEachControl_F._nFinalOutValue);
 	}
 
 	[Fact]
@@ -510,13 +534,17 @@ public class JobTests
 		Play.Frames(1);
 		Assert.Equal(new Vector3(-10, -20, 500), control._goARObject[0].transform.position);
 
-		WebCamTexture.AddCamera("cam1", false).ShowMarker(2, 0, 0, 300, 0);
+		WebCamTexture.AddCamera("cam1", true).ShowMarker(2, 0, 0, 300, 0);
 		Play.Frames(33);
 		Assert.True(ar._goBtnCam[1].activeSelf);
 		ar.ChangeCam2();
 		Play.Frames(1);
 		Assert.False(control._goARObject[0].activeSelf);
 		Assert.True(control._goARObject[1].activeSelf);
+
+		ar.ChangeCam1();
+		Play.Frames(1);
+		Assert.Equal(new Vector3(10, -20, 500), control._goARObject[0].transform.position);
 	}
 
 	[Fact]

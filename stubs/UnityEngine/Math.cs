@@ -228,6 +228,7 @@ namespace UnityEngine
 		public static float Atan(float v) { return (float)Math.Atan(v); }
 		public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
 		public static float Max(float a, float b) { return a > b ? a : b; }
+		public static float Clamp01(float v) { return v < 0f ? 0f : (v > 1f ? 1f : v); }
 	}
 
 	public static class Random
