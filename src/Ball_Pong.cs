@@ -35,18 +35,18 @@ public class Ball_Pong : MonoBehaviour {
 	{
 		// Up to 5 degrees of jitter on every hit keeps the ball from settling into one repeating
 		// path.
-		float fAnlge = transform.localEulerAngles.z + Random.Range(-5.0f,5.0f);
+		float fAngle = transform.localEulerAngles.z + Random.Range(-5.0f,5.0f);
 		if(col.tag == "Wall")
 		{
 			// A 180 degree turn about x mirrors the local y axis, reversing the vertical part of
 			// travel.
-			transform.localEulerAngles = new Vector3( transform.localEulerAngles.x + 180, transform.localEulerAngles.y, fAnlge );
+			transform.localEulerAngles = new Vector3( transform.localEulerAngles.x + 180, transform.localEulerAngles.y, fAngle );
 			_SoundBallWall.Play();
 		}
 		else if(col.tag == "Bar")
 		{
 			// A 180 degree turn about y reverses the horizontal part of travel instead.
-			transform.localEulerAngles = new Vector3( transform.localEulerAngles.x, transform.localEulerAngles.y + 180, fAnlge );
+			transform.localEulerAngles = new Vector3( transform.localEulerAngles.x, transform.localEulerAngles.y + 180, fAngle );
 			_SoundBallBar.Play();
 			_goFlash.SetActive(true);
 			// The name string must match the Off_Effect method, or the flash stays on.

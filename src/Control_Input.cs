@@ -319,8 +319,8 @@ public class Control_Input : MonoBehaviour {
 		_nSelObjectRotation = _curScrBG_Cell._fRotation;
 	}
 	public void OnOff_BGCell(bool p_OnOff){
-		foreach(Each_BGCell p_Scr in _scrBG_Cell)
-			p_Scr._colBtn.enabled = p_OnOff;
+		foreach(Each_BGCell scrCell in _scrBG_Cell)
+			scrCell._colBtn.enabled = p_OnOff;
 	}
 	public void Change_BGCellspr(bool p_Over){
 		string tmpName;
@@ -329,8 +329,8 @@ public class Control_Input : MonoBehaviour {
 		else
 			tmpName = "Img_Grid1";
 
-		foreach(Each_BGCell p_Scr in _scrBG_Cell)
-			p_Scr._UISpr.spriteName = tmpName;
+		foreach(Each_BGCell scrCell in _scrBG_Cell)
+			scrCell._UISpr.spriteName = tmpName;
 	}
 
 	public void Open_BGCellItemUI(){

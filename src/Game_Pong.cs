@@ -173,39 +173,39 @@ public class Game_Pong : MonoBehaviour {
         //初動の速さ、角度
         float fRndSpeed_1P = UnityEngine.Random.Range(3.0f, 7.0f);
         float fRndAngle_1P = UnityEngine.Random.Range(30.0f, 150.0f);
-        int fRndLR_1P = UnityEngine.Random.Range(0, 2);
+        int nRndLR_1P = UnityEngine.Random.Range(0, 2);
 
         float fLR_1P = 1;
 
-		//角度の補正
-		float fAngResecter_1P = UnityEngine.Random.Range(100.0f, 300.0f);
+		//ボールの大きさ
+		float fRndScale_1P = UnityEngine.Random.Range(100.0f, 300.0f);
 
         //10パーセントの確立で2つに増える。
         int nRndDouble = UnityEngine.Random.Range(0, 10);
 
-        if (fRndLR_1P == 0)
+        if (nRndLR_1P == 0)
         {
             fLR_1P = -1;
         }
 
         if (nRndDouble == 0)
         {
-            fAngResecter_1P = UnityEngine.Random.Range(50.0f, 100.0f);
+            fRndScale_1P = UnityEngine.Random.Range(50.0f, 100.0f);
         }
 
 		//1PのBall。
-		_scrBall1.SetBall(true, fRndSpeed_1P, fRndAngle_1P * fLR_1P, fAngResecter_1P);
+		_scrBall1.SetBall(true, fRndSpeed_1P, fRndAngle_1P * fLR_1P, fRndScale_1P);
 
 		//2pのBall
 		if (nRndDouble == 0)
 		{
 			// The second ball starts opposite the first (angle + 180) with the same speed,
 			// mirrored by the same left/right sign.
-			_scrBall2.SetBall(true, fRndSpeed_1P, (fRndAngle_1P + 180f) * fLR_1P, fAngResecter_1P);
+			_scrBall2.SetBall(true, fRndSpeed_1P, (fRndAngle_1P + 180f) * fLR_1P, fRndScale_1P);
 		}
 		else
 		{
-			_scrBall2.SetBall(false, fRndSpeed_1P, fRndAngle_1P * fLR_1P, fAngResecter_1P);
+			_scrBall2.SetBall(false, fRndSpeed_1P, fRndAngle_1P * fLR_1P, fRndScale_1P);
 		}
 
     }

@@ -74,9 +74,9 @@ public class Simulation_Cliff : MonoBehaviour {
 	public EachIR _scrSenL; //Left 적외선 센서 객체
 	public EachIR _scrSenM; //Middle 적외선 센서 객체
 	public EachIR _scrSenR; //Right 적외선 센서 객체
-	private bool _nIsHitOld_L;
-	private bool _nIsHitOld_M;
-	private bool _nIsHitOld_R;
+	private bool _bIsHitOld_L;
+	private bool _bIsHitOld_M;
+	private bool _bIsHitOld_R;
 
 	//명령어 표현
 	private float _fRandomAngle;
@@ -265,31 +265,31 @@ public class Simulation_Cliff : MonoBehaviour {
 	/// </summary>
 	private void Update_Check_IR() {
 		//센서의 상황을 체크
-		if (_nIsHitOld_L != _scrSenL._bIsHit) {
+		if (_bIsHitOld_L != _scrSenL._bIsHit) {
 			if (_scrSenL._bIsHit) {
 				_mrenL.material = _matGreen;
 			}else{ 
 				_mrenL.material = _matRed;
 			}
-			_nIsHitOld_L = _scrSenL._bIsHit;
+			_bIsHitOld_L = _scrSenL._bIsHit;
 		}
 
-		if (_nIsHitOld_M != _scrSenM._bIsHit) {
+		if (_bIsHitOld_M != _scrSenM._bIsHit) {
 			if (_scrSenM._bIsHit) {
 				_mrenM.material = _matGreen;
 			}else{ 
 				_mrenM.material = _matRed;
 			}
-			_nIsHitOld_M = _scrSenM._bIsHit;
+			_bIsHitOld_M = _scrSenM._bIsHit;
 		}
 
-		if (_nIsHitOld_R != _scrSenR._bIsHit) {
+		if (_bIsHitOld_R != _scrSenR._bIsHit) {
 			if (_scrSenR._bIsHit) {
 				_mrenR.material = _matGreen;
 			}else{ 
 				_mrenR.material = _matRed;
 			}
-			_nIsHitOld_R = _scrSenR._bIsHit;
+			_bIsHitOld_R = _scrSenR._bIsHit;
 		}
 	}
 
@@ -306,19 +306,19 @@ public class Simulation_Cliff : MonoBehaviour {
 		//현재 상황마다 타일 기능을 다르게 하게 설정해주는 주체
 		//판정이 된 센서가 검은색 선 위에 있다는 것을 의미함 : Green 표시
 
-		if (_nIsHitOld_L && _nIsHitOld_M && _nIsHitOld_R) {
+		if (_bIsHitOld_L && _bIsHitOld_M && _bIsHitOld_R) {
 			_nState = 1;
-		} else if (!_nIsHitOld_L && _nIsHitOld_M && _nIsHitOld_R) {
+		} else if (!_bIsHitOld_L && _bIsHitOld_M && _bIsHitOld_R) {
 			_nState = 2;
-		} else if (_nIsHitOld_L && _nIsHitOld_M && !_nIsHitOld_R) {
+		} else if (_bIsHitOld_L && _bIsHitOld_M && !_bIsHitOld_R) {
 			_nState = 3;
-		} else if (!_nIsHitOld_L && !_nIsHitOld_M && _nIsHitOld_R) {
+		} else if (!_bIsHitOld_L && !_bIsHitOld_M && _bIsHitOld_R) {
 			_nState = 4;
-		} else if (_nIsHitOld_L && !_nIsHitOld_M && !_nIsHitOld_R) {
+		} else if (_bIsHitOld_L && !_bIsHitOld_M && !_bIsHitOld_R) {
 			_nState = 5;
-		} else if (!_nIsHitOld_L && _nIsHitOld_M && !_nIsHitOld_R) {
+		} else if (!_bIsHitOld_L && _bIsHitOld_M && !_bIsHitOld_R) {
 			_nState = 6;
-		} else if (!_nIsHitOld_L && !_nIsHitOld_M && !_nIsHitOld_R) {
+		} else if (!_bIsHitOld_L && !_bIsHitOld_M && !_bIsHitOld_R) {
 			_nState = 7;
 		}
 

@@ -193,8 +193,8 @@ public class Simulation_Line : MonoBehaviour {
 	}
 
 	private void Reset_CellState() {
-		foreach (EachLineStepCell j in scrCell) {
-			j.ChangeState_Standby ();
+		foreach (EachLineStepCell scrStepCell in scrCell) {
+			scrStepCell.ChangeState_Standby ();
 		}
 	}
 

@@ -591,21 +591,21 @@ public class UIBoard : MonoBehaviour {
 		}
 		
 		// Filtering
-		int nSumBuffer = 0;
-		int nSumBuffer1 = 0;
-		int nSumBuffer2 = 0;
+		int nSum_L = 0;
+		int nSum_M = 0;
+		int nSum_R = 0;
 		
 		// The largest possible sum is 51 * 1023, which fits in an int.
 		for(int i=0;i<_nAnalog1024_Buffer_L.Length;i++) {
-			nSumBuffer = nSumBuffer + _nAnalog1024_Buffer_L[i];
-			nSumBuffer1 = nSumBuffer1 + _nAnalog1024_Buffer_M[i];
-			nSumBuffer2 = nSumBuffer2 + _nAnalog1024_Buffer_R[i];
+			nSum_L = nSum_L + _nAnalog1024_Buffer_L[i];
+			nSum_M = nSum_M + _nAnalog1024_Buffer_M[i];
+			nSum_R = nSum_R + _nAnalog1024_Buffer_R[i];
 		}
 
 		// Buffer 값을 Filtering한 데이터
-		_nAnalog1024_Filter_L = (int)((float)nSumBuffer/_nAnalog1024_Buffer_L.Length);
-		_nAnalog1024_Filter_M = (int)((float)nSumBuffer1/_nAnalog1024_Buffer_L.Length);
-		_nAnalog1024_Filter_R = (int)((float)nSumBuffer2/_nAnalog1024_Buffer_L.Length);
+		_nAnalog1024_Filter_L = (int)((float)nSum_L/_nAnalog1024_Buffer_L.Length);
+		_nAnalog1024_Filter_M = (int)((float)nSum_M/_nAnalog1024_Buffer_L.Length);
+		_nAnalog1024_Filter_R = (int)((float)nSum_R/_nAnalog1024_Buffer_L.Length);
 	}
 
     /***************************************************************
