@@ -90,15 +90,15 @@ public class AR_Marker : MonoBehaviour {
 		// make the WebCamTexture to fit in the screen map
 		float	width 		= webCamTextureMat.width ();
 		float	height 		= webCamTextureMat.height ();
-		float 	widthScale 	= (float)Screen.width / width;
-		float 	heightScale = (float)Screen.height / height;
+		float 	widthScale 	= Screen.width / width;
+		float 	heightScale = Screen.height / height;
 		float	fRate		= 1f;
 		// When the screen is taller than the image, fit by width. Example: 640x480 on a 1080x1920
 		// screen gives widthScale 1.69 and heightScale 4, so orthographicSize = 640*1920/1080/2 ≈
 		// 569 and fRate ≈ 1.78.
 		if (widthScale < heightScale) {
-			_camScreen.orthographicSize = (width * (float)Screen.height / (float)Screen.width) / 2f;
-			fRate						= (float)Screen.height / (float)Screen.width;
+			_camScreen.orthographicSize = (width * Screen.height / Screen.width) / 2f;
+			fRate						= (float)Screen.height / Screen.width;
 		} else {
 			_camScreen.orthographicSize = height / 2;
 		}
@@ -110,8 +110,8 @@ public class AR_Marker : MonoBehaviour {
 		float heightScaled = imageSizeScale;
 		double fx = widthScaled;
 		double fy = heightScaled;
-		double cx = (float)width / 2.0f;
-		double cy = (float)height / 2.0f;
+		double cx = width / 2.0f;
+		double cy = height / 2.0f;
 		
 		camMatrix = new Mat (3, 3, CvType.CV_64FC1);		
 		camMatrix.put (0, 0, fx);

@@ -336,8 +336,8 @@ public class Control_Ball : MonoBehaviour {
 		_scrEachControl_F.Change_Anlog();
 		// Thresholds of 204 and 819 out of 1023 set the slider ends at about 20 and 80 percent of
 		// the analog range.
-		_scrEachControl_F._UISlUp.value		= (float)(204.0f / 1023.0f);
-		_scrEachControl_F._UISlDown.value	= (float)(819.0f / 1023.0f);
+		_scrEachControl_F._UISlUp.value		= 204.0f / 1023.0f;
+		_scrEachControl_F._UISlDown.value	= 819.0f / 1023.0f;
 		_scrEachControl_F._nPower = 2;
 		_scrEachControl_F.Change_Power();
 		
@@ -354,8 +354,8 @@ public class Control_Ball : MonoBehaviour {
 		if(_scrEachControl_L._bIsReverse != true)	_scrEachControl_L.Toggle_InputValue();
 		_scrEachControl_L._bUseDigital = false;
 		_scrEachControl_L.Change_Anlog();
-		_scrEachControl_L._UISlUp.value		= (float)(204.0f / 1023.0f);
-		_scrEachControl_L._UISlDown.value	= (float)(819.0f / 1023.0f);
+		_scrEachControl_L._UISlUp.value		= 204.0f / 1023.0f;
+		_scrEachControl_L._UISlDown.value	= 819.0f / 1023.0f;
 		_scrEachControl_L._nPower = 2;
 		_scrEachControl_L.Change_Power();
 		
@@ -365,8 +365,8 @@ public class Control_Ball : MonoBehaviour {
 		if(_scrEachControl_R._bIsReverse != true)	_scrEachControl_R.Toggle_InputValue();
 		_scrEachControl_R._bUseDigital = false;
 		_scrEachControl_R.Change_Anlog();
-		_scrEachControl_R._UISlUp.value		= (float)(204.0f / 1023.0f);
-		_scrEachControl_R._UISlDown.value	= (float)(819.0f / 1023.0f);
+		_scrEachControl_R._UISlUp.value		= 204.0f / 1023.0f;
+		_scrEachControl_R._UISlDown.value	= 819.0f / 1023.0f;
 		_scrEachControl_R._nPower = 2;
 		_scrEachControl_R.Change_Power();
 	}

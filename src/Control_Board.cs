@@ -345,8 +345,8 @@ public class Control_Board : MonoBehaviour
 		}
 		// The mean is cast to int, which drops the fraction toward zero. For example, a sum of -17
 		// over 9 slots gives -1.
-		_nAngX_F = (int)((float)_nAngX_F / (float)_nAnalog1024_BufferX.Length);
-		_nAngY_F = (int)((float)_nAngY_F / (float)_nAnalog1024_BufferY.Length);
+		_nAngX_F = (int)((float)_nAngX_F / _nAnalog1024_BufferX.Length);
+		_nAngY_F = (int)((float)_nAngY_F / _nAnalog1024_BufferY.Length);
 
 		// The samples are already stored, so when this is turned back on the average still
 		// reflects the frames buffered before.

@@ -359,15 +359,15 @@ public class Control_Input : MonoBehaviour {
 
 		switch(p_eObject){
 		case EObject.CUBE:
-			GameObject goTmp = (GameObject)Instantiate(_goObj_Cube);
+			GameObject goTmp = Instantiate(_goObj_Cube);
 			_curScrBG_Cell._goObject = goTmp;
 			break;
 		case EObject.CYLINDER:
-			goTmp = (GameObject)Instantiate(_goObj_Cylinder);
+			goTmp = Instantiate(_goObj_Cylinder);
 			_curScrBG_Cell._goObject = goTmp;
 			break;
 		case EObject.CUBESLASH:
-			goTmp = (GameObject)Instantiate(_goObj_CubeSlash);
+			goTmp = Instantiate(_goObj_CubeSlash);
 			_curScrBG_Cell._goObject = goTmp;
 			_curScrBG_Cell._Each_CubeShash = goTmp.GetComponent<Each_CubeShash>();
 			break;

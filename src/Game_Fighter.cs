@@ -117,24 +117,24 @@ public class Game_Fighter : MonoBehaviour {
 		_nUseAnalog_L [1] = _nUseAnalog_L [1] < _nAnalog_L ? _nAnalog_L : _nUseAnalog_L [1];
 		// Share of the full 0..1023 range the sensor has covered so far. For example, a min of 200
 		// and a max of 712 gives 512 / 1023 * 100, about 50.
-		_fAnalogRatio_L = (((float)_nUseAnalog_L [1] - (float)_nUseAnalog_L [0]) / 1023f) * 100;
+		_fAnalogRatio_L = ((_nUseAnalog_L [1] - _nUseAnalog_L [0]) / 1023f) * 100;
 
 		_nUseAnalog_M [0] = _nUseAnalog_M [0] > _nAnalog_M ? _nAnalog_M : _nUseAnalog_M [0];
 		_nUseAnalog_M [1] = _nUseAnalog_M [1] < _nAnalog_M ? _nAnalog_M : _nUseAnalog_M [1];
-		_fAnalogRatio_M = (((float)_nUseAnalog_M [1] - (float)_nUseAnalog_M [0]) / 1023f) * 100;
+		_fAnalogRatio_M = ((_nUseAnalog_M [1] - _nUseAnalog_M [0]) / 1023f) * 100;
 
 		_nUseAnalog_R [0] = _nUseAnalog_R [0] > _nAnalog_R ? _nAnalog_R : _nUseAnalog_R [0];
 		_nUseAnalog_R [1] = _nUseAnalog_R [1] < _nAnalog_R ? _nAnalog_R : _nUseAnalog_R [1];
-		_fAnalogRatio_R = (((float)_nUseAnalog_R [1] - (float)_nUseAnalog_R [0]) / 1023f) * 100;
+		_fAnalogRatio_R = ((_nUseAnalog_R [1] - _nUseAnalog_R [0]) / 1023f) * 100;
 	}
 
 	void Update_IRAnalog_1024Conv(){
 
 		// Rescales the reading to 0..1023 between the recorded min and max. For example, min 100,
 		// max 900 and reading 500 gives 400 / 800 * 1023, which rounds to 512.
-		_nAnalog1024_L=Mathf. RoundToInt ((((float)_nAnalog_L - (float)_nUseAnalog_L [0]) / ((float)_nUseAnalog_L [1] - (float)_nUseAnalog_L [0]))*1023f);
-		_nAnalog1024_M=Mathf. RoundToInt ((((float)_nAnalog_M - (float)_nUseAnalog_M [0]) / ((float)_nUseAnalog_M [1] - (float)_nUseAnalog_M [0]))*1023f);
-		_nAnalog1024_R=Mathf. RoundToInt ((((float)_nAnalog_R - (float)_nUseAnalog_R [0]) / ((float)_nUseAnalog_R [1] - (float)_nUseAnalog_R [0]))*1023f);
+		_nAnalog1024_L=Mathf. RoundToInt (((_nAnalog_L - _nUseAnalog_L [0]) / (float)(_nUseAnalog_L [1] - _nUseAnalog_L [0]))*1023f);
+		_nAnalog1024_M=Mathf. RoundToInt (((_nAnalog_M - _nUseAnalog_M [0]) / (float)(_nUseAnalog_M [1] - _nUseAnalog_M [0]))*1023f);
+		_nAnalog1024_R=Mathf. RoundToInt (((_nAnalog_R - _nUseAnalog_R [0]) / (float)(_nUseAnalog_R [1] - _nUseAnalog_R [0]))*1023f);
 
 	}
 
@@ -164,9 +164,9 @@ public class Game_Fighter : MonoBehaviour {
 
 		// Integer average of the buffer. With a one-slot buffer, this is just the latest converted
 		// value.
-		_nAnalog1024_Filter_L = (int)((float)nSum_L / (float)_nAnalog1024_Buffer_L.Length);
-		_nAnalog1024_Filter_M = (int)((float)nSum_M / (float)_nAnalog1024_Buffer_L.Length);
-		_nAnalog1024_Filter_R = (int)((float)nSum_R / (float)_nAnalog1024_Buffer_L.Length);
+		_nAnalog1024_Filter_L = (int)((float)nSum_L / _nAnalog1024_Buffer_L.Length);
+		_nAnalog1024_Filter_M = (int)((float)nSum_M / _nAnalog1024_Buffer_L.Length);
+		_nAnalog1024_Filter_R = (int)((float)nSum_R / _nAnalog1024_Buffer_L.Length);
 
 	}
 
@@ -194,7 +194,7 @@ public class Game_Fighter : MonoBehaviour {
 
 			//一個だけビームをインスタンスして配置
 			GameObject goTemp;
-			goTemp = Instantiate (_goLaserTemp) as GameObject;
+			goTemp = Instantiate(_goLaserTemp);
 			// Spawns 0.4 units forward of the tail that fires this time.
 			goTemp.transform.position = _trTail [_nFireLR].position + Vector3.forward * 0.4f;
 
@@ -289,7 +289,7 @@ public class Game_Fighter : MonoBehaviour {
 	void MakeBall(int p_Position){
 	
 		GameObject goTemp;
-		goTemp = Instantiate (_goEnemyBall) as GameObject;
+		goTemp = Instantiate(_goEnemyBall);
 		goTemp.transform.parent = _goBallCase.transform;
 		// Set after parenting, so the scale of 100 is relative to the ball container.
 		goTemp.transform.localScale=Vector3.one*100;

@@ -92,15 +92,15 @@ public class Game_Maze : MonoBehaviour {
             _nUseAnalog_L[0] = _nUseAnalog_L[0] > _nAnalog_L ? _nAnalog_L : _nUseAnalog_L[0];
             _nUseAnalog_L[1] = _nUseAnalog_L[1] < _nAnalog_L ? _nAnalog_L : _nUseAnalog_L[1];
             // For example, a recorded span of 512 gives 512 / 1023 * 100, about 50.
-            _fAnalogRatio_L = (((float)_nUseAnalog_L[1] - (float)_nUseAnalog_L[0]) / 1023f) * 100;
+            _fAnalogRatio_L = ((_nUseAnalog_L[1] - _nUseAnalog_L[0]) / 1023f) * 100;
 
             _nUseAnalog_M[0] = _nUseAnalog_M[0] > _nAnalog_M ? _nAnalog_M : _nUseAnalog_M[0];
             _nUseAnalog_M[1] = _nUseAnalog_M[1] < _nAnalog_M ? _nAnalog_M : _nUseAnalog_M[1];
-            _fAnalogRatio_M = (((float)_nUseAnalog_M[1] - (float)_nUseAnalog_M[0]) / 1023f) * 100;
+            _fAnalogRatio_M = ((_nUseAnalog_M[1] - _nUseAnalog_M[0]) / 1023f) * 100;
 
             _nUseAnalog_R[0] = _nUseAnalog_R[0] > _nAnalog_R ? _nAnalog_R : _nUseAnalog_R[0];
             _nUseAnalog_R[1] = _nUseAnalog_R[1] < _nAnalog_R ? _nAnalog_R : _nUseAnalog_R[1];
-            _fAnalogRatio_R = (((float)_nUseAnalog_R[1] - (float)_nUseAnalog_R[0]) / 1023f) * 100;
+            _fAnalogRatio_R = ((_nUseAnalog_R[1] - _nUseAnalog_R[0]) / 1023f) * 100;
     }
 
     void Update_IRAnalog_1024Conv()
@@ -108,9 +108,9 @@ public class Game_Maze : MonoBehaviour {
 
         // Maps the reading to 0..1023 between the recorded min and max. For example, min 100, max
         // 900 and reading 500 gives 512.
-        _nAnalog1024_L = Mathf.RoundToInt(((((float)_nAnalog_L - (float)_nUseAnalog_L[0]) / ((float)_nUseAnalog_L[1] - (float)_nUseAnalog_L[0])) * 1023f));
-        _nAnalog1024_M = Mathf.RoundToInt(((((float)_nAnalog_M - (float)_nUseAnalog_M[0]) / ((float)_nUseAnalog_M[1] - (float)_nUseAnalog_M[0])) * 1023f));
-        _nAnalog1024_R = Mathf.RoundToInt(((((float)_nAnalog_R - (float)_nUseAnalog_R[0]) / ((float)_nUseAnalog_R[1] - (float)_nUseAnalog_R[0])) * 1023f));
+        _nAnalog1024_L = Mathf.RoundToInt((((_nAnalog_L - _nUseAnalog_L[0]) / (float)(_nUseAnalog_L[1] - _nUseAnalog_L[0])) * 1023f));
+        _nAnalog1024_M = Mathf.RoundToInt((((_nAnalog_M - _nUseAnalog_M[0]) / (float)(_nUseAnalog_M[1] - _nUseAnalog_M[0])) * 1023f));
+        _nAnalog1024_R = Mathf.RoundToInt((((_nAnalog_R - _nUseAnalog_R[0]) / (float)(_nUseAnalog_R[1] - _nUseAnalog_R[0])) * 1023f));
 
     }
 
@@ -141,9 +141,9 @@ public class Game_Maze : MonoBehaviour {
         }
 
         // With a one-slot buffer the average equals the latest converted value.
-        _nAnalog1024_Filter_L = (int)((float)nSum_L / (float)_nAnalog1024_Buffer_L.Length);
-        _nAnalog1024_Filter_M = (int)((float)nSum_M / (float)_nAnalog1024_Buffer_L.Length);
-        _nAnalog1024_Filter_R = (int)((float)nSum_R / (float)_nAnalog1024_Buffer_L.Length);
+        _nAnalog1024_Filter_L = (int)((float)nSum_L / _nAnalog1024_Buffer_L.Length);
+        _nAnalog1024_Filter_M = (int)((float)nSum_M / _nAnalog1024_Buffer_L.Length);
+        _nAnalog1024_Filter_R = (int)((float)nSum_R / _nAnalog1024_Buffer_L.Length);
 
     }
 

@@ -13,7 +13,7 @@ public class SimulationMazeCube : MonoBehaviour
 		if(other.tag != "Ball")
 			return ;
 
-		GameObject _goEF = Instantiate(_goEffect) as GameObject;
+		GameObject _goEF = Instantiate(_goEffect);
 		_goEF.transform.position = other.transform.position;
 
 		SimulationMazeBall _SimulationMazeBall = other.GetComponent<SimulationMazeBall>();

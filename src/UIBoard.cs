@@ -473,11 +473,11 @@ public class UIBoard : MonoBehaviour {
     ****************************************************************/
     void Update_PortAUI() {
         // Bar UI
-        _trBar_A3.localScale = new Vector3( ((float)_nPortA_3 / 1023.0f)*11.8f ,1,1 );
-        _trBar_A4.localScale = new Vector3( ((float)_nPortA_4 / 1023.0f)*11.8f ,1,1 );
-        _trBar_A5.localScale = new Vector3( ((float)_nPortA_5 / 1023.0f)*11.8f ,1,1 );
-        _trBar_A6.localScale = new Vector3( ((float)_nPortA_6 / 1023.0f)*11.8f ,1,1 );
-        _trBar_A7.localScale = new Vector3( ((float)_nPortA_7 / 1023.0f)*11.8f ,1,1 );
+        _trBar_A3.localScale = new Vector3( (_nPortA_3 / 1023.0f)*11.8f ,1,1 );
+        _trBar_A4.localScale = new Vector3( (_nPortA_4 / 1023.0f)*11.8f ,1,1 );
+        _trBar_A5.localScale = new Vector3( (_nPortA_5 / 1023.0f)*11.8f ,1,1 );
+        _trBar_A6.localScale = new Vector3( (_nPortA_6 / 1023.0f)*11.8f ,1,1 );
+        _trBar_A7.localScale = new Vector3( (_nPortA_7 / 1023.0f)*11.8f ,1,1 );
 
         // Label UI
         _UIlblValue_A3.text  = _nPortA_3.ToString();
@@ -503,7 +503,7 @@ public class UIBoard : MonoBehaviour {
     	
     	
     	// Ratio
-		_fAnalogRatio_L = ((float)(_nUseAnalog_L[1] - _nUseAnalog_L[0])/1023.0f) * 100.0f;
+		_fAnalogRatio_L = ((_nUseAnalog_L[1] - _nUseAnalog_L[0])/1023.0f) * 100.0f;
     	_lblAnalogRatio_L.text = string.Format("{0:f0}", _fAnalogRatio_L) + "%";
     	
     	
@@ -519,7 +519,7 @@ public class UIBoard : MonoBehaviour {
     	
     	
     	// Ratio
-		_fAnalogRatio_M = ((float)(_nUseAnalog_M[1] - _nUseAnalog_M[0])/1023.0f) * 100.0f;
+		_fAnalogRatio_M = ((_nUseAnalog_M[1] - _nUseAnalog_M[0])/1023.0f) * 100.0f;
     	_lblAnalogRatio_M.text = string.Format("{0:f0}", _fAnalogRatio_M) + "%";
     	
 		// Right
@@ -534,7 +534,7 @@ public class UIBoard : MonoBehaviour {
 
 		
 		// Ratio
-		_fAnalogRatio_R = ((float)(_nUseAnalog_R[1] - _nUseAnalog_R[0])/1023.0f) * 100.0f;
+		_fAnalogRatio_R = ((_nUseAnalog_R[1] - _nUseAnalog_R[0])/1023.0f) * 100.0f;
     	_lblAnalogRatio_R.text = string.Format("{0:f0}", _fAnalogRatio_R) + "%";
 	}
 	
@@ -556,9 +556,9 @@ public class UIBoard : MonoBehaviour {
     - IR Analog을 (0~1024) 변환
     ****************************************************************/
     void Update_IRAnalog_1024Conv() {
-    	_nAnalog1024_L = (int)Mathf.Round((float)(_nAnalog_L - _nUseAnalog_L[0]) / (float)(_nUseAnalog_L[1] - _nUseAnalog_L[0]) * 1023.0f);
-		_nAnalog1024_M = (int)Mathf.Round((float)(_nAnalog_M - _nUseAnalog_M[0]) / (float)(_nUseAnalog_M[1] - _nUseAnalog_M[0]) * 1023.0f);
-		_nAnalog1024_R = (int)Mathf.Round((float)(_nAnalog_R - _nUseAnalog_R[0]) / (float)(_nUseAnalog_R[1] - _nUseAnalog_R[0]) * 1023.0f);
+    	_nAnalog1024_L = (int)Mathf.Round((_nAnalog_L - _nUseAnalog_L[0]) / (float)(_nUseAnalog_L[1] - _nUseAnalog_L[0]) * 1023.0f);
+		_nAnalog1024_M = (int)Mathf.Round((_nAnalog_M - _nUseAnalog_M[0]) / (float)(_nUseAnalog_M[1] - _nUseAnalog_M[0]) * 1023.0f);
+		_nAnalog1024_R = (int)Mathf.Round((_nAnalog_R - _nUseAnalog_R[0]) / (float)(_nUseAnalog_R[1] - _nUseAnalog_R[0]) * 1023.0f);
     }
     
 	/***************************************************************
@@ -627,7 +627,7 @@ public class UIBoard : MonoBehaviour {
 	void Control_Light() {
 	    // Pitch goes from 40 degrees at middle = 0 down to 0 at middle = 1023. Yaw is -50*L + 50*R
 	    // scaled to 0..1. Left full and right zero gives -50, and equal sides cancel to 0.
-	    _trLight.localEulerAngles = new Vector3(40.0f-((float)_nAnalog1024_Filter_M/1023.0f)*40.0f , ((float)_nAnalog1024_Filter_L/1023.0f)*-50.0f + ((float)_nAnalog1024_Filter_R/1023.0f)*50.0f ,0);
+	    _trLight.localEulerAngles = new Vector3(40.0f-(_nAnalog1024_Filter_M/1023.0f)*40.0f , (_nAnalog1024_Filter_L/1023.0f)*-50.0f + (_nAnalog1024_Filter_R/1023.0f)*50.0f ,0);
 	}
 
     /***************************************************************
@@ -1129,21 +1129,21 @@ public class UIBoard : MonoBehaviour {
         _Main.Send(2, 3, 0);
         
         // Port C
-        _Main.Send(3, (byte)nDirection, (byte)1);
-        _Main.Send(3, (byte)nDirection, (byte)2);
-        _Main.Send(3, (byte)nDirection, (byte)3);
-        _Main.Send(3, (byte)nDirection, (byte)4);
-        _Main.Send(3, (byte)nDirection, (byte)5);
-        _Main.Send(3, (byte)nDirection, (byte)6);
-        _Main.Send(3, (byte)nDirection, (byte)7);
-        _Main.Send(3, (byte)nDirection, (byte)8);
+        _Main.Send(3, (byte)nDirection, 1);
+        _Main.Send(3, (byte)nDirection, 2);
+        _Main.Send(3, (byte)nDirection, 3);
+        _Main.Send(3, (byte)nDirection, 4);
+        _Main.Send(3, (byte)nDirection, 5);
+        _Main.Send(3, (byte)nDirection, 6);
+        _Main.Send(3, (byte)nDirection, 7);
+        _Main.Send(3, (byte)nDirection, 8);
         
         // Port D
-        _Main.Send(4, (byte)nDirection, (byte)3);
-        _Main.Send(4, (byte)nDirection, (byte)4);
-        _Main.Send(4, (byte)nDirection, (byte)5);
-        _Main.Send(4, (byte)nDirection, (byte)6);
-        _Main.Send(4, (byte)nDirection, (byte)7);
+        _Main.Send(4, (byte)nDirection, 3);
+        _Main.Send(4, (byte)nDirection, 4);
+        _Main.Send(4, (byte)nDirection, 5);
+        _Main.Send(4, (byte)nDirection, 6);
+        _Main.Send(4, (byte)nDirection, 7);
         
         // DC Moter Reset
         Reset_DCMotor1();
