@@ -106,10 +106,8 @@ public class AR_Marker : MonoBehaviour {
 		// Focal length is the larger image side, and the principal point is the image centre. For
 		// 640x480 this gives fx = fy = 640, cx = 320, cy = 240.
 		int imageSizeScale = (int)Mathf.Max (width, height);
-		float widthScaled = imageSizeScale;
-		float heightScaled = imageSizeScale;
-		double fx = widthScaled;
-		double fy = heightScaled;
+		double fx = imageSizeScale;
+		double fy = imageSizeScale;
 		double cx = width / 2.0f;
 		double cy = height / 2.0f;
 		

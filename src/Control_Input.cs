@@ -359,17 +359,14 @@ public class Control_Input : MonoBehaviour {
 
 		switch(p_eObject){
 		case EObject.CUBE:
-			GameObject goTmp = Instantiate(_goObj_Cube);
-			_curScrBG_Cell._goObject = goTmp;
+			_curScrBG_Cell._goObject = Instantiate(_goObj_Cube);
 			break;
 		case EObject.CYLINDER:
-			goTmp = Instantiate(_goObj_Cylinder);
-			_curScrBG_Cell._goObject = goTmp;
+			_curScrBG_Cell._goObject = Instantiate(_goObj_Cylinder);
 			break;
 		case EObject.CUBESLASH:
-			goTmp = Instantiate(_goObj_CubeSlash);
-			_curScrBG_Cell._goObject = goTmp;
-			_curScrBG_Cell._Each_CubeShash = goTmp.GetComponent<Each_CubeShash>();
+			_curScrBG_Cell._goObject = Instantiate(_goObj_CubeSlash);
+			_curScrBG_Cell._Each_CubeShash = _curScrBG_Cell._goObject.GetComponent<Each_CubeShash>();
 			break;
 		default:
 			break;
